@@ -277,8 +277,11 @@ namespace TTS_Engine_Tester
 				graphics.DrawString(volume, statusBar.Font, new SolidBrush(Color.Black), rect);
 
 				// The panel is resized to fit the label plus the spin box, plus a 5 pixel gap. For
-				// example, a 40 pixel label and the 46 pixel box give 91.
-				sbdevent.Panel.Width = (int)(width.Width) + nudVolume.Width + 5;
+				// example, a 40 pixel label and the 46 pixel box give 91. Only a changed width is
+				// assigned: under Mono every assignment repaints the status bar from inside this draw.
+				int panelWidth = (int)(width.Width) + nudVolume.Width + 5;
+				if (sbdevent.Panel.Width != panelWidth)
+					sbdevent.Panel.Width = panelWidth;
 
 				// nudVolume sits on the form, not in the status bar, so the panel bounds are
 				// offset by the status bar's own position.
