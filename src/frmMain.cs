@@ -222,7 +222,9 @@ namespace TTS_Engine_Tester
 				// change builds a fresh instance.
 				tts = null;
 				txtMessages.SelectAll();
-			} catch {}
+			} catch (Exception ex) {
+				MessageBox.Show(ex.Message);
+			}
 		}
 
 		private void txtMessages_TextChanged(object sender, System.EventArgs e) {
@@ -238,7 +240,9 @@ namespace TTS_Engine_Tester
 					txtMessages.SelectAll();
 					DisplayStatus();
 				}
-			} catch {}
+			} catch (Exception ex) {
+				MessageBox.Show(ex.Message);
+			}
 		}
 
 		private TTS_Engine.TTS_Engine GetTTSEngine() {
@@ -268,13 +272,15 @@ namespace TTS_Engine_Tester
 
 		private void statusBar_DrawItem(object sender, System.Windows.Forms.StatusBarDrawItemEventArgs sbdevent) {
 			try {
+				if (tts == null)
+					tts = GetTTSEngine();
 				Graphics graphics = sbdevent.Graphics;
 				Rectangle rect = sbdevent.Bounds;
 
 				string volume = string.Format("Volume:");
 
 				SizeF width = graphics.MeasureString(volume, statusBar.Font);
-				graphics.DrawString(volume, statusBar.Font, new SolidBrush(Color.Black), rect);
+				graphics.DrawString(volume, statusBar.Font, Brushes.Black, rect);
 
 				// The panel is resized to fit the label plus the spin box, plus a 5 pixel gap. For
 				// example, a 40 pixel label and the 46 pixel box give 91. Only a changed width is

@@ -52,6 +52,15 @@ namespace TTS_Engine_Tester.Tests
 			Call("lnkSpeak_LinkClicked");
 			Assert.True(loud > 0.5 && Peak(played) < loud / 3, "peaks: " + loud + ", " + Peak(played));
 			Assert.Equal(20, new TTS_Engine.TTS_Engine().Volume);
+			// A volume that another engine saved reaches the spin box at the next repaint.
+			new TTS_Engine.TTS_Engine().Volume = 50;
+			((StatusBar)Field("statusBar")).Refresh();
+			Assert.Equal(50m, ((NumericUpDown)Field("nudVolume")).Value);
+			// With no sound device the failure is shown.
+			Environment.SetEnvironmentVariable("ALSA_CONFIG_PATH", "/dev/null");
+			Timer timer = Answer(null);
+			Call("lnkSpeak_LinkClicked");
+			Assert.False(timer.Enabled);
 		}
 
 		[Fact]
@@ -88,13 +97,15 @@ namespace TTS_Engine_Tester.Tests
 			typeof(frmMain).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] {null, null});
 		}
 
-		// The next dialog is answered by a timer: Cancel for null, else OK after a file name or other options.
-		private void Answer(string answer) {
+		// The next dialog is answered by a timer: Cancel for null, else OK after a file name or other options;
+		// a message box, which has no Cancel, gets OK.
+		private Timer Answer(string answer) {
 			this.answer = answer;
 			Timer timer = new Timer();
 			timer.Interval = 300;
 			timer.Tick += new EventHandler(AnswerDialog);
 			timer.Start();
+			return timer;
 		}
 
 		private void AnswerDialog(object sender, EventArgs e) {
@@ -107,7 +118,7 @@ namespace TTS_Engine_Tester.Tests
 					((TrackBar)dialog.Controls["trkRate"]).Value = 5;
 				} else if (answer != null)
 					FileNameBox(dialog).Text = answer;
-				if (answer == null)
+				if (answer == null && dialog.CancelButton != null)
 					dialog.CancelButton.PerformClick();
 				else
 					dialog.AcceptButton.PerformClick();
