@@ -246,8 +246,7 @@ namespace TTS_Engine_Tester
 		}
 
 		private TTS_Engine.TTS_Engine GetTTSEngine() {
-			TTS_Engine.TTS_Engine tts = new TTS_Engine.TTS_Engine();
-			return tts;
+			return new TTS_Engine.TTS_Engine();
 		}
 
 		private void DisplayStatus() {
@@ -277,7 +276,7 @@ namespace TTS_Engine_Tester
 				Graphics graphics = sbdevent.Graphics;
 				Rectangle rect = sbdevent.Bounds;
 
-				string volume = string.Format("Volume:");
+				string volume = "Volume:";
 
 				SizeF width = graphics.MeasureString(volume, statusBar.Font);
 				graphics.DrawString(volume, statusBar.Font, Brushes.Black, rect);
@@ -285,13 +284,13 @@ namespace TTS_Engine_Tester
 				// The panel is resized to fit the label plus the spin box, plus a 5 pixel gap. For
 				// example, a 40 pixel label and the 46 pixel box give 91. Only a changed width is
 				// assigned: under Mono every assignment repaints the status bar from inside this draw.
-				int panelWidth = (int)(width.Width) + nudVolume.Width + 5;
+				int panelWidth = (int)width.Width + nudVolume.Width + 5;
 				if (sbdevent.Panel.Width != panelWidth)
 					sbdevent.Panel.Width = panelWidth;
 
 				// nudVolume sits on the form, not in the status bar, so the panel bounds are
 				// offset by the status bar's own position.
-				nudVolume.Location = new Point(statusBar.Left + rect.X + (int)(width.Width), statusBar.Top + rect.Y);
+				nudVolume.Location = new Point(statusBar.Left + rect.X + (int)width.Width, statusBar.Top + rect.Y);
 				// This only raises ValueChanged when the value differs, which stops a redraw loop.
 				// A value outside the control's Minimum/Maximum throws, and the catch absorbs it.
 				nudVolume.Value = tts.Volume;
