@@ -276,21 +276,21 @@ namespace TTS_Engine_Tester
 				Graphics graphics = sbdevent.Graphics;
 				Rectangle rect = sbdevent.Bounds;
 
-				string volume = "Volume:";
+				string label = "Volume:";
 
-				SizeF width = graphics.MeasureString(volume, statusBar.Font);
-				graphics.DrawString(volume, statusBar.Font, Brushes.Black, rect);
+				SizeF labelSize = graphics.MeasureString(label, statusBar.Font);
+				graphics.DrawString(label, statusBar.Font, Brushes.Black, rect);
 
 				// The panel is resized to fit the label plus the spin box, plus a 5 pixel gap. For
 				// example, a 40 pixel label and the 46 pixel box give 91. Only a changed width is
 				// assigned: under Mono every assignment repaints the status bar from inside this draw.
-				int panelWidth = (int)width.Width + nudVolume.Width + 5;
+				int panelWidth = (int)labelSize.Width + nudVolume.Width + 5;
 				if (sbdevent.Panel.Width != panelWidth)
 					sbdevent.Panel.Width = panelWidth;
 
 				// nudVolume sits on the form, not in the status bar, so the panel bounds are
 				// offset by the status bar's own position.
-				nudVolume.Location = new Point(statusBar.Left + rect.X + (int)width.Width, statusBar.Top + rect.Y);
+				nudVolume.Location = new Point(statusBar.Left + rect.X + (int)labelSize.Width, statusBar.Top + rect.Y);
 				// This only raises ValueChanged when the value differs, which stops a redraw loop.
 				// A value outside the control's Minimum/Maximum throws, and the catch absorbs it.
 				nudVolume.Value = tts.Volume;
